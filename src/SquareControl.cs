@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using DG.Tweening.Plugins.Core.PathCore;
 
 /// <summary>
 /// Bobs the object between two fixed heights forever, keeping the x and z it had at Start.
