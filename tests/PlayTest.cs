@@ -24,7 +24,7 @@ public abstract class PlayTest : IDisposable
 		Scenes.Register();
 	}
 
-	public void Dispose() => Console.SetOut(console);
+	public virtual void Dispose() => Console.SetOut(console);
 
 	protected static void Boot(int scene) => Engine.Boot(Directory.CreateTempSubdirectory().FullName, scene);
 

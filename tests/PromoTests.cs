@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -8,7 +7,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The game reaches the promo server on a free loopback port through the proxy setting.</summary>
-public class PromoTests : PlayTest, IDisposable
+public class PromoTests : PlayTest
 {
 	readonly TcpListener server = PromoServer.Start(0);
 	readonly IWebProxy proxy = HttpClient.DefaultProxy;
@@ -16,11 +15,11 @@ public class PromoTests : PlayTest, IDisposable
 
 	public PromoTests() => HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port);
 
-	void IDisposable.Dispose()
+	public override void Dispose()
 	{
 		HttpClient.DefaultProxy = proxy;
 		server.Stop();
-		Dispose();
+		base.Dispose();
 	}
 
 	static string Gif(int app) => Path.Combine(Application.persistentDataPath, $"promoexamplegif{app}.gif");
