@@ -167,7 +167,7 @@ namespace UnityEngine
 			frameCount++;
 			Time.deltaTime = frameTime * Time.timeScale;
 			time += Time.deltaTime;
-			var behaviours = objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToArray();
+			var behaviours = Behaviours();
 			foreach (var b in behaviours)
 				if (Live(b) && !b.started) { b.started = true; Call(b, "Start"); }
 			foreach (var b in behaviours)
@@ -185,7 +185,7 @@ namespace UnityEngine
 		internal static void Pause()
 		{
 			foreach (var paused in new[] { true, false })
-				foreach (var b in objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToArray())
+				foreach (var b in Behaviours())
 					if (Live(b)) Call(b, "OnApplicationPause", paused);
 		}
 
@@ -204,11 +204,13 @@ namespace UnityEngine
 			Wake();
 		}
 
+		static MonoBehaviour[] Behaviours() => objects.SelectMany(o => o.components).OfType<MonoBehaviour>().ToArray();
+
 		static bool Live(MonoBehaviour b) => b.awoken && b.enabled && b.gameObject.activeInHierarchy;
 
 		internal static void Wake()
 		{
-			foreach (var b in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<MonoBehaviour>().ToArray())
+			foreach (var b in Behaviours())
 				if (!b.awoken && b.gameObject.activeInHierarchy) { b.awoken = true; Call(b, "Awake"); }
 		}
 

@@ -22,6 +22,9 @@ public class PromoTests : PlayTest
 		base.Dispose();
 	}
 
+	/// <summary>The promo title, read while the panel's Item is still hidden.</summary>
+	static string Title() => GameObject.Find("PromoPanel").transform.Find("Item").Find("Text_Title").GetComponent<UnityEngine.UI.Text>().text;
+
 	static string Gif(int app) => Path.Combine(Application.persistentDataPath, $"promoexamplegif{app}.gif");
 
 	[Fact]
@@ -31,13 +34,13 @@ public class PromoTests : PlayTest
 		PlayerPrefs.SetString("ClickedApps", "com.example.stackup,com.example.colorrun");
 		File.WriteAllText(Gif(4), "kept");
 		Run("load 1", "wait 1");
-		Assert.Equal("Word Drop", GameObject.Find("PromoPanel").transform.Find("Item").Find("Text_Title").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("Word Drop", Title());
 		Assert.Equal("kept", File.ReadAllText(Gif(4)));
 		Assert.False(File.Exists(Gif(2)) || File.Exists(Gif(3)));
 
 		Boot(1);
 		Run("wait 1");
-		Assert.Contains(GameObject.Find("PromoPanel").transform.Find("Item").Find("Text_Title").GetComponent<UnityEngine.UI.Text>().text, Others);
+		Assert.Contains(Title(), Others);
 		Assert.True(File.Exists(Gif(2)) || File.Exists(Gif(3)) || File.Exists(Gif(4)));
 		Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "promoexamplegif1.gif")));
 	}
