@@ -88,7 +88,7 @@ public static class Scenes
 		var mover = Make("Mover");
 		Add<SuperSimpleMovement>(mover);
 		var particles = Make("LivingParticles");
-		Add<ParticleSystemRenderer>(particles, r => { r.sharedMaterial = new Material(); r.sharedMaterial.SetVector("_Affector", new Vector4(1, 2, 3, 0)); });
+		Add<ParticleSystemRenderer>(particles, r => r.sharedMaterial = new Material());
 		Add<LivingParticleController>(particles, p => p.affector = mover.transform);
 		var array = Make("LivingParticleArray");
 		Add<ParticleSystemRenderer>(array, r => r.sharedMaterial = new Material());
@@ -206,7 +206,6 @@ public static class Scenes
 				b.isCountDown = countDown != null;
 				b.CountTimes = 3;
 				b.BounceCountDown = countDown;
-				b.gameController_ = game;
 				// The reverse ball is moved by BallControl_Reverse; HitController still reaches BallControl.
 				b.enabled = mode != Mode.Reverse;
 			});

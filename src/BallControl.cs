@@ -28,11 +28,10 @@ public class BallControl : MonoBehaviour {
 
 	private void Start () {
 		DOTween.Init(true, true, LogBehaviour.ErrorsOnly).SetCapacity(200,10);
+		gameController_ = FindObjectOfType<GameController> ();
 		//No movement if it's a vertical platform game
 		if(!isVerticalPlatform)
 			BallUp ();
-
-		gameController_ = FindObjectOfType<GameController> ();
 	}
 
 

@@ -116,9 +116,9 @@ public class GameController : MonoBehaviour {
                             HCList[i].ShowComboText();
                         }
                         // Divides the remaining bar by the remaining targets before TotalItem
-                        // drops. With 3 targets the goal goes 1/3, then 1/3 + 1/2, then + 1/1, so
-                        // it ends above 1 and the bar fills completely.
-                        LevelProgressBarGoal += 1f / (float)TotalItem;
+                        // drops. With 3 targets the goal goes 1/3, then 2/3, then 1, so the bar
+                        // fills completely on the last target.
+                        LevelProgressBarGoal += (1f - LevelProgressBarGoal) / (float)TotalItem;
                         TotalItem -= 1;
                     }
                 }
@@ -488,17 +488,16 @@ public class GameController : MonoBehaviour {
     {
         PlayerPrefs.SetInt("BestScore", Score);
         PlayerPrefs.Save();
-        // The score is reported right after Authenticate is called, without waiting for its
-        // callback.
+        // When not signed in, the score is reported once Authenticate calls back.
         if (Social.localUser.authenticated) {
             PlayGamesPlatform.Instance.ReportScore(Score, "YOUR_LEADERBOARD_ID"
             , (bool success) => {
             });
         } else {
             Social.localUser.Authenticate((bool success) => {
-            });
-            PlayGamesPlatform.Instance.ReportScore(Score, "YOUR_LEADERBOARD_ID"
-            , (bool success) => {
+                PlayGamesPlatform.Instance.ReportScore(Score, "YOUR_LEADERBOARD_ID"
+                , (bool success) => {
+                });
             });
         }
         

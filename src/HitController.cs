@@ -144,10 +144,10 @@ public class HitController : MonoBehaviour
 
         if (IsHit == true)
         {
-            // Perfect requires the height to equal the exact midpoint of the band. For example,
-            // with HitMin 1 and HitMax 3, only y == 2 counts. Any other height inside the band
-            // scores a plain Hit.
-            if (this.gameObject.transform.position.y == HitMin + ((HitMax - HitMin) / 2))
+            // Perfect requires the height to be within a tenth of the band from its midpoint.
+            // For example, with HitMin 1 and HitMax 3, y from 1.8 to 2.2 counts. Any other height
+            // inside the band scores a plain Hit.
+            if (Mathf.Abs(this.gameObject.transform.position.y - (HitMin + ((HitMax - HitMin) / 2))) <= (HitMax - HitMin) / 10)
             {
                 //Get and Hit - Perfect
                 FloorEffects.SetActive(true);

@@ -13,7 +13,7 @@ public class LivingParticleController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Logs the shader's affector value every frame, from this renderer's own material copy.
-        print(psr.material.GetVector("_Affector"));
+        // Sends the affector's position to this renderer's own material copy every frame.
+        psr.material.SetVector("_Affector", affector.position);
     }
 }

@@ -352,7 +352,7 @@ public class PromoAppController : MonoBehaviour
 		tmpFileName = tmpFileName.Replace("tumblr", "");
 		tmpFileName = tmpFileName.Replace("media", "");
 		if (tmpFileName.Length > 20)
-			tmpFileName = tmpFileName.Substring(0, 20); //Android can't play file that length more than 20			
+			tmpFileName = tmpFileName.Substring(tmpFileName.Length - 20); //Android can't play file that length more than 20; the end tells the images apart			
 
 		string tmpFilePath = Application.persistentDataPath + "/" + tmpFileName + ".gif";
 		//Check whether this file exists or not
@@ -383,8 +383,8 @@ public class PromoAppController : MonoBehaviour
 			}
 
 			string filePath = Application.persistentDataPath + "/" + mFileName + ".gif";
-			//Check whether the file exits 
-			if (!File.Exists(filePath))
+			//Check whether the download succeeded and the file exits 
+			if (string.IsNullOrEmpty(www.error) && !File.Exists(filePath))
 			{
 				BinaryWriter bin = new BinaryWriter(File.OpenWrite(filePath));
 				bin.Write(www.bytes);

@@ -26,10 +26,10 @@ public class tapControl : MonoBehaviour
         {
             if (Input.GetTouch(0).phase==TouchPhase.Began)
             {
+                // Taken before the loop because hits shrink the array during it.
+                thisTapListLength = bounce_list.Length;
                 for (int i = 0; i < bounce_list.Length; i++)
                 {
-                    // Taken each iteration because hits shrink the array during the loop.
-                    thisTapListLength = bounce_list.Length;
                     if (bounce_list[i] != null)
                     { 
                         bounce_list[i].shadowCheck();//shadowCheck 함수를 인자 별로 실행
@@ -37,6 +37,8 @@ public class tapControl : MonoBehaviour
                         if (bounce_list[i].isHit )
                         {
                             RemoveAt(ref bounce_list, i);
+                            // The next object has moved into index i, so check index i again.
+                            i--;
                             Debug.Log("hit");
                         }
                         else
@@ -60,9 +62,9 @@ public class tapControl : MonoBehaviour
         }
         else if(Input.GetMouseButtonDown(0)&&gameController_.isPlay)
         {
+            thisTapListLength = bounce_list.Length;
             for (int i = 0; i < bounce_list.Length; i++)
             {
-                thisTapListLength = bounce_list.Length;
                 if (bounce_list[i] != null)
                 {
                     bounce_list[i].shadowCheck();//shadowCheck 함수를 인자 별로 실행
@@ -70,6 +72,7 @@ public class tapControl : MonoBehaviour
                     if (bounce_list[i].isHit )
                     {
                         RemoveAt(ref bounce_list, i);
+                        i--;
                         Debug.Log("hit");
                     }
                     else

@@ -23,7 +23,6 @@ namespace UnityEngine
 		public void SetFloat(int nameID, float value) => SetFloat(Shader.names[nameID], value);
 		public float GetFloat(string name) => values.TryGetValue(name, out var v) ? (float)v : 0;
 		public void SetVector(string name, Vector4 value) => values[name] = value;
-		public Vector4 GetVector(string name) => values.TryGetValue(name, out var v) ? (Vector4)v : default;
 		public void SetVectorArray(string name, Vector4[] values) => this.values[name] = values.ToArray();
 
 		public override string ToString() =>
@@ -65,7 +64,6 @@ namespace UnityEngine
 	{
 		public string text { get; set; } = "";
 		public float characterSize { get; set; } = 1;
-		public int fontSize { get; set; }
 	}
 
 	public class Animator : Behaviour { }

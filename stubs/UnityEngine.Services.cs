@@ -91,10 +91,18 @@ namespace UnityEngine
 		public WWW(string url)
 		{
 			using var client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-			try { bytes = client.GetByteArrayAsync(url).GetAwaiter().GetResult(); }
-			catch (Exception e) { Debug.LogError("WWW " + url + ": " + e.Message); }
+			try
+			{
+				using var response = client.GetAsync(url).GetAwaiter().GetResult();
+				bytes = response.Content.ReadAsByteArrayAsync().GetAwaiter().GetResult();
+				if (!response.IsSuccessStatusCode) error = (int)response.StatusCode + " " + response.ReasonPhrase;
+			}
+			catch (Exception e) { error = e.Message; }
+			if (error != null) Debug.LogError("WWW " + url + ": " + error);
 		}
 
+		/// <summary>Null after a success; else the failure, and bytes hold what the server sent.</summary>
+		public string error { get; }
 		public byte[] bytes { get; } = new byte[0];
 		public string text => Encoding.UTF8.GetString(bytes);
 		public bool isDone => true;

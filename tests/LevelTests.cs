@@ -3,12 +3,14 @@ using Xunit;
 
 public class LevelTests : PlayTest
 {
-	[Fact]
-	public void PerfectAtTheBounceAddsSevenCountedUpAPointATenthOfASecond()
+	[Theory]
+	[InlineData(0)]
+	[InlineData(3)] // the ball has risen to 1.12, within a tenth of the zone from its middle
+	public void PerfectAtTheBounceAddsSevenCountedUpAPointATenthOfASecond(int late)
 	{
 		Boot(1);
 		ToBounce();
-		Run("tap", "wait 0.35");
+		Run("frames " + late, "tap", "wait 0.35");
 		Assert.True(Shown("PrefectText"));
 		Assert.InRange(int.Parse(Text("ScoreText")), 2, 4);
 		Run("wait 0.6");

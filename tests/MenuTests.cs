@@ -40,10 +40,19 @@ public class MenuTests : PlayTest
 		Run("frames 1");
 		Assert.True(GameObject.Find("MissText") != null);
 		Assert.Equal(2, Practice.bounce_list.Length);
+		var missText = GameObject.Find("MissText");
+		missText.SetActive(false);
 		while (Square1.position.y > 1.5f) Run("frames 1");
 		Input.Tap(touch);
 		Run("frames 1");
 		Assert.Equal(new[] { "Square2" }, Practice.bounce_list.Select(b => b.name));
+		Assert.False(missText.activeSelf);
+
+		Boot(0);
+		Run("frames 179");
+		Input.Tap(touch);
+		Run("frames 1");
+		Assert.Empty(Practice.bounce_list);
 	}
 
 	[Fact]
@@ -71,14 +80,15 @@ public class MenuTests : PlayTest
 	}
 
 	[Fact]
-	public void TheLivingParticlesTakeTheAffectorsAndPrintTheirAffector()
+	public void TheLivingParticlesTakeTheirAffectors()
 	{
 		Boot(0);
 		Run("hold RightArrow 0.5");
+		var mover = GameObject.Find("Mover").transform.position.ToString();
 		var affectors = (Vector4[])GameObject.Find("LivingParticleArray").GetComponent<Renderer>().material.values["_Affectors"];
-		Assert.Equal(new[] { GameObject.Find("Mover").transform.position.ToString(), Square1.position.ToString() },
-			affectors.Select(a => new Vector3(a.x, a.y, a.z).ToString()));
-		Assert.Contains("(1.00, 2.00, 3.00, 0.00)", log.ToString());
+		Assert.Equal(new[] { mover, Square1.position.ToString() }, affectors.Select(a => new Vector3(a.x, a.y, a.z).ToString()));
+		var affector = (Vector4)GameObject.Find("LivingParticles").GetComponent<Renderer>().material.values["_Affector"];
+		Assert.Equal(mover, new Vector3(affector.x, affector.y, affector.z).ToString());
 	}
 
 	[Fact]

@@ -19,9 +19,15 @@ public abstract class PlayTest : IDisposable
 	protected PlayTest()
 	{
 		Console.SetOut(log);
+		ForgetPromoList();
+		Scenes.Register();
+	}
+
+	/// <summary>The promo list and clicked apps are loaded again, as when the app starts anew.</summary>
+	protected static void ForgetPromoList()
+	{
 		foreach (var name in new[] { "PAC", "ClickedApps" })
 			typeof(PromoAppController).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		Scenes.Register();
 	}
 
 	public virtual void Dispose() => Console.SetOut(console);

@@ -25,10 +25,10 @@ public class PromoTests : PlayTest
 	/// <summary>The promo title, read while the panel's Item is still hidden.</summary>
 	static string Title() => GameObject.Find("PromoPanel").transform.Find("Item").Find("Text_Title").GetComponent<UnityEngine.UI.Text>().text;
 
-	static string Gif(int app) => Path.Combine(Application.persistentDataPath, $"promoexamplegif{app}.gif");
+	static string Gif(int app) => Path.Combine(Application.persistentDataPath, $"lieServicesUnityGIF{app}.gif");
 
 	[Fact]
-	public void TheListDropsTheGameAndClickedAppsAndTheGifIsDownloadedOnce()
+	public void TheListDropsTheGameAndClickedAppsAndEachGifIsDownloadedOnceToItsOwnFile()
 	{
 		Boot(0);
 		PlayerPrefs.SetString("ClickedApps", "com.example.stackup,com.example.colorrun");
@@ -38,11 +38,24 @@ public class PromoTests : PlayTest
 		Assert.Equal("kept", File.ReadAllText(Gif(4)));
 		Assert.False(File.Exists(Gif(2)) || File.Exists(Gif(3)));
 
+		// Color Run's GIF sits beside Word Drop's on the server.
+		ForgetPromoList();
+		PlayerPrefs.SetString("ClickedApps", "com.example.stackup,com.example.worddrop");
+		Run("load 1", "wait 1");
+		Assert.Equal("Color Run", Title());
+		Assert.True(File.Exists(Gif(3)));
+
 		Boot(1);
 		Run("wait 1");
 		Assert.Contains(Title(), Others);
 		Assert.True(File.Exists(Gif(2)) || File.Exists(Gif(3)) || File.Exists(Gif(4)));
-		Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "promoexamplegif1.gif")));
+		Assert.False(File.Exists(Gif(1)));
+
+		// A download that fails is not kept, so the next one tries again.
+		server.Stop();
+		foreach (var gif in Directory.GetFiles(Application.persistentDataPath, "*.gif")) File.Delete(gif);
+		Run("load 1", "wait 1");
+		Assert.Empty(Directory.GetFiles(Application.persistentDataPath, "*.gif"));
 	}
 
 	[Fact]
