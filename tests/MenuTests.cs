@@ -38,9 +38,9 @@ public class MenuTests : PlayTest
 		Run("frames 1");
 		Input.Tap(touch);
 		Run("frames 1");
-		Assert.True(GameObject.Find("MissText") != null);
-		Assert.Equal(2, Practice.bounce_list.Length);
 		var missText = GameObject.Find("MissText");
+		Assert.True(missText != null);
+		Assert.Equal(2, Practice.bounce_list.Length);
 		missText.SetActive(false);
 		while (Square1.position.y > 1.5f) Run("frames 1");
 		Input.Tap(touch);
@@ -49,7 +49,7 @@ public class MenuTests : PlayTest
 		Assert.False(missText.activeSelf);
 
 		Boot(0);
-		Run("frames 179");
+		Run("frames 179"); // both squares land together at 3 s
 		Input.Tap(touch);
 		Run("frames 1");
 		Assert.Empty(Practice.bounce_list);
