@@ -17,9 +17,9 @@ public class PromoAppController : MonoBehaviour
 	private static List<string> ClickedApps; //Retrieving the previous data
 
 	private AnimatedGifPlayer AnimatedGifPlayer;
-	private RawImage DispalyRawImage;
-	private GameObject DispalyItem;
-	private GameObject DispalyADLogo;
+	private RawImage DisplayRawImage;
+	private GameObject DisplayItem;
+	private GameObject DisplayADLogo;
 	private Text Title;
 
 	private bool IsXMLReady;
@@ -41,9 +41,9 @@ public class PromoAppController : MonoBehaviour
 	void Awake()
 	{
 		AnimatedGifPlayer = transform.Find("GIF").GetComponent<AnimatedGifPlayer>();
-		DispalyRawImage = transform.Find("GIF").GetComponent<RawImage>();
-		DispalyItem = transform.Find("Item").gameObject;
-		DispalyADLogo = transform.Find("ADLogo").gameObject;
+		DisplayRawImage = transform.Find("GIF").GetComponent<RawImage>();
+		DisplayItem = transform.Find("Item").gameObject;
+		DisplayADLogo = transform.Find("ADLogo").gameObject;
 		Title = transform.Find("Item").gameObject.transform.Find("Text_Title").GetComponent<Text>();
 	}
 
@@ -96,29 +96,29 @@ public class PromoAppController : MonoBehaviour
 		PAC = PromoAppContainer.LoadFromText(www.text);
 
 		//Deleting our AD
-		string tmpDeledID = "";
+		string tmpDeletedID = "";
 		switch (Application.platform)
 		{
 			case RuntimePlatform.Android:
-				tmpDeledID = myAndroidID;
+				tmpDeletedID = myAndroidID;
 				break;
 			case RuntimePlatform.WindowsPlayer:
 			case RuntimePlatform.WSAPlayerARM:
 			case RuntimePlatform.WSAPlayerX64:
 			case RuntimePlatform.WSAPlayerX86:
-				tmpDeledID = myWindowsID;
+				tmpDeletedID = myWindowsID;
 				break;
 			case RuntimePlatform.IPhonePlayer:
-				tmpDeledID = myiOSID;
+				tmpDeletedID = myiOSID;
 				break;
 			case RuntimePlatform.WindowsEditor:
-				tmpDeledID = myAndroidID;
+				tmpDeletedID = myAndroidID;
 				break;
 		}
 
 		foreach (PromoApps tA in new List<PromoApps>(PAC.PromoApps))
 		{
-			if (tA.AppID == tmpDeledID)
+			if (tA.AppID == tmpDeletedID)
 			{
 				PAC.PromoApps.Remove(tA);
 			}
@@ -270,9 +270,9 @@ public class PromoAppController : MonoBehaviour
 		{
 			SendAnalysis_Display(PAC.PromoApps[AppID].AppName);
 
-			DispalyRawImage.enabled = true;
-			DispalyItem.SetActive(true);
-			DispalyADLogo.SetActive(true);
+			DisplayRawImage.enabled = true;
+			DisplayItem.SetActive(true);
+			DisplayADLogo.SetActive(true);
 
 			AnimatedGifPlayer.Play();
 		}
@@ -280,9 +280,9 @@ public class PromoAppController : MonoBehaviour
 
 	public void DisableADs()
 	{
-		DispalyRawImage.enabled = false;
-		DispalyItem.SetActive(false);
-		DispalyADLogo.SetActive(false);
+		DisplayRawImage.enabled = false;
+		DisplayItem.SetActive(false);
+		DisplayADLogo.SetActive(false);
 
 		AnimatedGifPlayer.Pause();
 	}
