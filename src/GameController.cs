@@ -118,7 +118,7 @@ public class GameController : MonoBehaviour {
                         // Divides the remaining bar by the remaining targets before TotalItem
                         // drops. With 3 targets the goal goes 1/3, then 2/3, then 1, so the bar
                         // fills completely on the last target.
-                        LevelProgressBarGoal += (1f - LevelProgressBarGoal) / (float)TotalItem;
+                        LevelProgressBarGoal += (1f - LevelProgressBarGoal) / TotalItem;
                         TotalItem -= 1;
                     }
                 }
@@ -237,9 +237,9 @@ public class GameController : MonoBehaviour {
             SaveBestScore(CurrentScore + ScoreTemp);
             BestScoreText.text = (CurrentScore + ScoreTemp).ToString();
         }
-        foreach (var lvs in HCList) {
+        foreach (var hitController in HCList) {
             // Resets each target's speed factor to 1 on game over.
-            lvs.timeScaleValue = 1;
+            hitController.timeScaleValue = 1;
         }
         // failtimes counts failures in a row and persists under "failtime". Reaching 3 shows the
         // skip button on the next load.
@@ -423,7 +423,7 @@ public class GameController : MonoBehaviour {
         if (SceneManager.GetActiveScene().buildIndex == 15|| SceneManager.GetActiveScene().buildIndex == 25)
         {
             isInputLock = true;
-            GameObject.Find("RateController").GetComponent<RateController>().OnRateClosed += NewBehaviourScript_OnRateClosed;
+            GameObject.Find("RateController").GetComponent<RateController>().OnRateClosed += RateController_OnRateClosed;
             GameObject.Find("RateController").GetComponent<RateController>().EnableRate();
         }
         if (failtimes >= 3)
@@ -444,7 +444,7 @@ public class GameController : MonoBehaviour {
         yield return new WaitForSeconds(time);
         promo_.Reload();
     }
-    private void NewBehaviourScript_OnRateClosed(object sender, EventArgs eventArgs)
+    private void RateController_OnRateClosed(object sender, EventArgs eventArgs)
     {
 
         isInputLock = false;
