@@ -25,10 +25,7 @@ public class HitController : MonoBehaviour
     public GameObject BallEffects;
     public GameObject Shadow;
     public GameObject Floor;
-    /// <summary>
-    /// The class name is BallControl even though the field is named CountDownText.
-    /// </summary>
-    BallControl CountDownText;
+    BallControl ballControl_;
     /// <summary>
     /// Static, so this value is shared by every HitController instance.
     /// </summary>
