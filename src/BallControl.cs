@@ -67,7 +67,7 @@ public class BallControl : MonoBehaviour {
     {
         if (gameController_.isInfinite && isCountDown)
         {
-            BounceCountDown.GetComponent<TextMesh>().characterSize = 0f;
+            BounceCountDown.characterSize = 0f;
         }
     }
 	void BallDown()
@@ -87,7 +87,7 @@ public class BallControl : MonoBehaviour {
     {
         if (isCountDown)
         {
-            BounceCountDown.GetComponent<TextMesh>().characterSize = 0;
+            BounceCountDown.characterSize = 0;
         }
     }
 

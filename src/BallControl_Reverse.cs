@@ -88,7 +88,7 @@ public class BallControl_Reverse : MonoBehaviour {
     {
         if (isCountDown)
         {
-            BounceCountDown.GetComponent<TextMesh>().characterSize = 0;
+            BounceCountDown.characterSize = 0;
         }
     }
 
