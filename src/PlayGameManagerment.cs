@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Advertisements;
-/// <summary>
-/// The class name differs from the file name PlayGameManager.
-/// </summary>
 public class PlayGameManagerment : MonoBehaviour
 { 
     // Start is called before the first frame update
