@@ -333,9 +333,7 @@ public class PromoAppController : MonoBehaviour
 
 		if (ClickedApps.Count != 0)
 		{
-			string tmp = String.Join(",", ClickedApps.ToArray());
-
-			PlayerPrefs.SetString("ClickedApps", tmp);
+			PlayerPrefs.SetString("ClickedApps", String.Join(",", ClickedApps.ToArray()));
 		}
 	}
 
